@@ -29,6 +29,15 @@ namespace PELDEBEX.ServerCluster.License
         }
 
         /// <summary>
+        /// Tạo MachineInfo đọc thông tin của máy này qua WMI
+        /// </summary>
+        /// <returns>MachineInfo của máy này</returns>
+        public static MachineInfo Create()
+        {
+            return new MachineInfo(new ServerInfo());
+        }
+
+        /// <summary>
         /// Node chứa thông tin giao diện của Mainboard
         /// </summary>
         /// <returns>Node dạng XML của thông tin Mainboard</returns>
