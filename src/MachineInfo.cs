@@ -195,8 +195,7 @@ namespace PELDEBEX.ServerCluster.License
             }
             catch (Exception e)
             {
-                // The logged label names the old method although this is the serial-number path.
-                Logger.LogError(e, "GetActivationCodeOld");
+                Logger.LogError(e, "GetActivationCode");
                 return GetActivationCodeByMacAddress();
             }
         }
