@@ -190,8 +190,7 @@ namespace PELDEBEX.ServerCluster.License
                 // The XML has the form <BIOS><Board>…</Board><Processor>…</Processor></BIOS>;
                 // element order and names are part of the hashed input, so changing them changes
                 // every activation code.
-                var str = GetMachineSerialNumberXmlElement().OuterXml;
-                return ComputeHash(str);
+                return ComputeHash(GetMachineSerialNumberXmlElement().OuterXml);
             }
             catch (Exception e)
             {
